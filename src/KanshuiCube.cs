@@ -1,0 +1,31 @@
+using UnityEngine;
+using DG.Tweening;
+/// <summary>
+/// Water-type cube; turns a quarter step per switch and eases toward the target angle.
+/// </summary>
+public class KanshuiCube : BaseCube {
+    public Color RayCol = Color.blue;
+    private RayMask _mask = RayMask.Water;
+    private Transform childTra;
+    private float TargetRoa;
+    public float RoaSpeed = 2;
+
+    void Start()
+    {
+        TargetRoa = transform.eulerAngles.y;
+        childTra = transform.GetChild(0).transform;
+    }
+
+    private void Update()
+    {
+        // Lerp by deltaTime times speed approaches the target gradually and never overshoots it.
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, TargetRoa, 0), Time.deltaTime * RoaSpeed);
+    }
+
+    protected override void SwitchState()
+    {
+        TargetRoa += 90;
+
+        
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Fire-type cube; turns a quarter step per switch and eases toward the target angle.
+/// </summary>
+public class LihuoCube : BaseCube
+{
+    public Color RayCol = Color.black;
+    private RayMask _mask = RayMask.Fire;
+    private Transform childTra;
+    private float TargetRoa;
+    public float RoaSpeed = 2;
+    
+    private void Start()
+    {
+        TargetRoa = transform.eulerAngles.y;
+        childTra = transform.GetChild(0).transform;
+    }
+
+    protected override void SwitchState()
+    {
+        // Angles accumulate without wrapping; Quaternion.Euler handles values beyond 360.
+        TargetRoa += 90;
+    }
+
+    private void Update()
+    {
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, TargetRoa, 0), Time.deltaTime * RoaSpeed);
+    }
+
+}
