@@ -84,6 +84,32 @@ public class EndCube : BaseCube
         _currentCount = 0;
     }
 
+    /// <summary>
+    /// In the cube's own frame a beam moving +x enters the left face, -x the right, -z the top and
+    /// +z the bottom; it counts when that face's mask is the beam's kind. The beam ends here.
+    /// </summary>
+    public override bool AdjustRay(RayLineInfo inLine, out RayLineInfo outLine)
+    {
+        outLine = inLine;
+        var dir = Quaternion.Inverse(transform.rotation) * inLine.Dir;
+        RayMask face;
+        if (Mathf.Abs(dir.x) > Mathf.Abs(dir.z))
+        {
+            face = dir.x > 0 ? LMask : RMask;
+        }
+        else
+        {
+            face = dir.z < 0 ? TMask : BMask;
+        }
+
+        if (face == inLine.Mask)
+        {
+            _currentCount++;
+        }
+
+        return false;
+    }
+
     protected override void SwitchState()
     {
         TargetRoa += 90;

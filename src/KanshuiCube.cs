@@ -28,4 +28,15 @@ public class KanshuiCube : BaseCube {
 
         
     }
+
+    /// <summary>
+    /// The mirror's turn; the beam leaves in this cube's colour and kind.
+    /// </summary>
+    public override bool AdjustRay(RayLineInfo inLine, out RayLineInfo outLine)
+    {
+        base.AdjustRay(inLine, out outLine);
+        outLine.Col = RayCol;
+        outLine.Mask = _mask;
+        return true;
+    }
 }

@@ -29,4 +29,15 @@ public class LihuoCube : BaseCube
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, TargetRoa, 0), Time.deltaTime * RoaSpeed);
     }
 
+    /// <summary>
+    /// The mirror's turn; the beam leaves in this cube's colour and kind.
+    /// </summary>
+    public override bool AdjustRay(RayLineInfo inLine, out RayLineInfo outLine)
+    {
+        base.AdjustRay(inLine, out outLine);
+        outLine.Col = RayCol;
+        outLine.Mask = _mask;
+        return true;
+    }
+
 }

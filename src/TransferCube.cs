@@ -27,7 +27,8 @@ public partial class TransferCube : BaseCube
     public override bool AdjustRay(RayLineInfo inLine, out RayLineInfo outLine)
     {
         inLine.Dir = Quaternion.Inverse(transform.rotation) * inLine.Dir;
-        Partner.Out(inLine, out outLine);
+        Partner.Out(inLine.Dir, inLine.Col, out var origin, out var dir, out var col);
+        outLine = new RayLineInfo(origin, dir, col, inLine.Mask);
         return true;
     }
 
