@@ -19,7 +19,7 @@ public class StartedGame
         var saved = new GameSaveData();
         saved.WaterlevelPassData[2] = true;
         Directory.CreateDirectory(Application.persistentDataPath + "/Save");
-        IOHelper.SetData(Application.persistentDataPath + "/Save/GameData.sav", saved);
+        IOHelper.SetData(GameTests.SavePath, saved);
         Player.Start();
         Title = Player.Describe();
         LevelSelect = Player.Run("tap TouchArea");
@@ -35,7 +35,7 @@ public class GameTests : IClassFixture<StartedGame>
         _game = game;
     }
 
-    private static string SavePath => Application.persistentDataPath + "/Save/GameData.sav";
+    internal static string SavePath => Application.persistentDataPath + "/Save/GameData.sav";
 
     private static AudioSource Source(string name) => GameObject.Find("GameRoot/" + name).GetComponent<AudioSource>();
 
