@@ -106,8 +106,8 @@ public class LevelManager {
         _currentLevel = new GameObject("level" + leveldata.LevelID);
         _currentLevel.transform.position = new Vector3(0, 0, 0);
         T lvState = _currentLevel.AddComponent<T>();
-        // Always uses the first bottom prefab and the water tip list, whatever the style.
-        lvState.Init(leveldata, leveldata.LevelID, BottomPrefabs.BottomList[0].prefab, GetMusicTip(leveldata.LevelID,LevelStyle.Water));
+        // Always uses the first bottom prefab; the tip comes from the level's own theme.
+        lvState.Init(leveldata, leveldata.LevelID, BottomPrefabs.BottomList[0].prefab, GetMusicTip(leveldata.LevelID,leveldata.Style));
         // Passing a level marks it in the save data, which is then written to disk.
         lvState.PassEvt.AddListener(GameRoot.instance.SaveData.SetPass);
         lvState.Enter();

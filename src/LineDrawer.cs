@@ -20,12 +20,4 @@ public class LineDrawer : MonoBehaviour
         Shown = _collected;
         _collected = new List<(Vector3, Vector3, Color)>();
     }
-
-    /// <summary>
-    /// A beam that ended in a miss is never drawn; its segments are dropped so they don't pile up.
-    /// </summary>
-    private void LateUpdate()
-    {
-        _collected.Clear();
-    }
 }

@@ -68,5 +68,10 @@ public class RayCube : BaseCube
 				ld.DrawLine();
 			}
 		}
+		else
+		{
+			// A miss ends the beam: the segments added so far are drawn.
+			ld.DrawLine();
+		}
 	}
 }

@@ -118,7 +118,7 @@ public class GameTests : IClassFixture<StartedGame>
     {
         var board = Enter("Water", 1);
         Assert.Contains("beam (-1.8, 5.2, -1.8) -> (1.3, 5.2, -1.8) white, (1.8, 5.2, -1.8) -> (1.8, 5.2, -3.1) white", board);
-        Assert.DoesNotContain("beam (0, 5.2, -5.4)", board);
+        Assert.Contains("beam (0, 5.2, -5.4) -> (0, 5.2, -4.1) white\n", board);
     }
 
     [Fact]
@@ -132,18 +132,6 @@ public class GameTests : IClassFixture<StartedGame>
         var board = Player.Run("wait 6");
         Assert.Contains("cube ReflectCube at (0, 5.2, -3.6) angle 90", board);
         Assert.Contains("beam (0, 5.2, -5.4) -> (0, 5.2, -4.1) white, (0, 5.2, -3.6) -> (1.3, 5.2, -3.5", board);
-    }
-
-    [Fact]
-    public void BeamThatMissedIsNotShownWithTheNextOne()
-    {
-        var drawer = new GameObject("drawer").AddComponent<LineDrawer>();
-        drawer.AddLine(Vector3.zero, new Vector3(1, 0, 0), Color.white);
-        PlayerLoop.RunFrame();
-        drawer.AddLine(Vector3.zero, new Vector3(0, 0, 1), Color.red);
-        drawer.DrawLine();
-        Assert.Equal(Color.red, Assert.Single(drawer.Shown).Col);
-        UnityEngine.Object.Destroy(drawer.gameObject);
     }
 
     [Fact]
