@@ -12,7 +12,7 @@ public class RayCube : BaseCube
 	private Color StartColor = Color.white;
 	private RaycastHit hit;
 	private LineDrawer ld;
-	public int temp = 10;
+	public int BounceCount = 10;
 
 	public static Color[] RAYColCFW = new[]
 	{
@@ -32,7 +32,7 @@ public class RayCube : BaseCube
 	{
 		// Resets the bounce counter each frame; it caps recursion at 50 segments so a reflection
 		// loop cannot recurse forever.
-		temp = 0;
+		BounceCount = 0;
 		NewShot(transform.position, new Vector3(Mathf.Cos(Forward * Mathf.Deg2Rad), 0, Mathf.Sin(Forward * Mathf.Deg2Rad)), StartColor, raymask);
 	}
 
@@ -44,7 +44,7 @@ public class RayCube : BaseCube
 
 		if (Physics.Raycast(tempRay, out hit, 100, mask))
 		{
-			if (hit.transform.tag == "GameCube" && temp < 50)
+			if (hit.transform.tag == "GameCube" && BounceCount < 50)
 			{
 				ld.AddLine(origin, hit.point, RayColor);
 				BaseCube bc = hit.transform.GetComponentInParent<BaseCube>();
@@ -53,7 +53,7 @@ public class RayCube : BaseCube
 
 				if (bc.AdjustRay(inLine, out outLine))
 				{
-					temp++;
+					BounceCount++;
 					NewShot(outLine.Point, outLine.Dir, outLine.Col, outLine.Mask);
 				}
 				else
