@@ -17,7 +17,6 @@ public class LevelManager {
     public float CubeIntervalHorizontal = 1.8f;
     public float CubeHeightOffset = 4.7f;
 
-    private GameObject temp;
     private LevelsAsset[] LevelDatas;
 
     public LevelState CurrentLevel { get; private set; }

@@ -43,8 +43,8 @@ public class LevelState : MonoBehaviour
         {
             Vector3 pos = new Vector3((i - 1) % 3 * LevelManager.Instace.CubeIntervalHorizontal, 0,
                 -((i - 1) / 3) * LevelManager.Instace.CubeIntervalVertical);
-            GameObject temp = GameObject.Instantiate(bottomPrefab, pos, Quaternion.identity, transform);
-            Bottoms[i - 1] = temp.transform;
+            GameObject bottom = GameObject.Instantiate(bottomPrefab, pos, Quaternion.identity, transform);
+            Bottoms[i - 1] = bottom.transform;
         }
 
         foreach (var info in data.Cubeinfos)
@@ -81,24 +81,24 @@ public class LevelState : MonoBehaviour
             }
 
             GameObject go = GameObject.Instantiate(prefab, pos, Quaternion.identity, Bottoms[info.ID - 1]);
-            BaseCube temp = go.GetComponent<BaseCube>();
-            if (temp.Cubetype == CubeType.EndCube)
+            BaseCube cube = go.GetComponent<BaseCube>();
+            if (cube.Cubetype == CubeType.EndCube)
             {
                 // Goal cubes start untagged; the level passes only after each one has reported.
-                EndList.Add((EndCube) temp, false);
+                EndList.Add((EndCube) cube, false);
             }
 
-            temp.InitCubeData(info, this);
+            cube.InitCubeData(info, this);
 
-            Cubes[info.ID - 1] = new KeyValuePair<CubeType, BaseCube>(info.Cubetype, temp);
+            Cubes[info.ID - 1] = new KeyValuePair<CubeType, BaseCube>(info.Cubetype, cube);
         }
 
-        foreach (var RAY in data.rayinfos)
+        foreach (var rayInfo in data.rayinfos)
         {
-            GameObject go = GameObject.Instantiate(LevelManager.Instace.CubePrefabs.CubeList[1].prefab, RAY.Pos, Quaternion.identity, transform);
-            RayCube tempray = go.GetComponent<RayCube>();
-            tempray.Forward = RAY.Forward;
-            tempray.raymask = RAY.Mask;
+            GameObject go = GameObject.Instantiate(LevelManager.Instace.CubePrefabs.CubeList[1].prefab, rayInfo.Pos, Quaternion.identity, transform);
+            RayCube rayCube = go.GetComponent<RayCube>();
+            rayCube.Forward = rayInfo.Forward;
+            rayCube.raymask = rayInfo.Mask;
         }
 
         // Moved after building, so children keep their grid offsets from the start position.
@@ -166,7 +166,7 @@ public class LevelState : MonoBehaviour
     /// </summary>
     public void FindTranferPartner()
     {
-        List<TransferCube> temp = new List<TransferCube>();
+        List<TransferCube> transferCubes = new List<TransferCube>();
         for (int i = 0; i < Cubes.Length; i++)
         {
             var cube = Cubes[i];
@@ -176,20 +176,20 @@ public class LevelState : MonoBehaviour
             }
             if (cube.Value.Cubetype == CubeType.TransferCube)
             {
-                temp.Add((TransferCube) cube.Value);
+                transferCubes.Add((TransferCube) cube.Value);
             }
         }
 
         // Pairs the first two cubes sharing a TransferID; a cube with no match keeps a null
         // Partner.
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < transferCubes.Count; i++)
         {
-            for (int j = i+1; j < temp.Count; j++)
+            for (int j = i+1; j < transferCubes.Count; j++)
             {
-                if (temp[i].TransferID == temp[j].TransferID)
+                if (transferCubes[i].TransferID == transferCubes[j].TransferID)
                 {
-                    temp[i].Partner = temp[j];
-                    temp[j].Partner = temp[i];
+                    transferCubes[i].Partner = transferCubes[j];
+                    transferCubes[j].Partner = transferCubes[i];
                     break;
                 }
             }
