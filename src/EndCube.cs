@@ -141,9 +141,9 @@ public class EndCube : BaseCube
     /// </summary>
     private void UpdateCount()
     {
-        var temp = TargetCount - _currentCount;
-        temp = temp < 0 ? 0 : temp;
-        sprite.sprite = Resources.Load<Sprite>("NumIcon/num" + temp);
+        var remaining = TargetCount - _currentCount;
+        remaining = remaining < 0 ? 0 : remaining;
+        sprite.sprite = Resources.Load<Sprite>("NumIcon/num" + remaining);
     }
 
     private Material MatByMask(RayMask mask)
