@@ -13,7 +13,7 @@ public class KanshuiCube : BaseCube {
     void Start()
     {
         TargetRoa = transform.eulerAngles.y;
-        childTra = transform.GetChild(0).transform;
+        childTra = transform.GetChild(0);
     }
 
     private void Update()

@@ -103,7 +103,7 @@ public class LevelManager {
     public void LoadLevel<T>(LevelsAsset leveldata) where T : LevelState
     {
         _currentLevel = new GameObject("level" + leveldata.LevelID);
-        _currentLevel.transform.position = new Vector3(0, 0, 0);
+        _currentLevel.transform.position = Vector3.zero;
         T lvState = _currentLevel.AddComponent<T>();
         // Always uses the first bottom prefab; the tip comes from the level's own theme.
         lvState.Init(leveldata, leveldata.LevelID, BottomPrefabs.BottomList[0].prefab, GetMusicTip(leveldata.LevelID,leveldata.Style));

@@ -15,7 +15,7 @@ public class LihuoCube : BaseCube
     private void Start()
     {
         TargetRoa = transform.eulerAngles.y;
-        childTra = transform.GetChild(0).transform;
+        childTra = transform.GetChild(0);
     }
 
     protected override void SwitchState()

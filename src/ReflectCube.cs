@@ -14,7 +14,7 @@ public class ReflectCube : BaseCube
 
 	void Start()
 	{
-		childTra = transform.GetChild(0).transform;
+		childTra = transform.GetChild(0);
 		// Sets its own type at Start.
 		Cubetype = CubeType.ReflectCube;
 		TargetRoa = transform.eulerAngles.y;
