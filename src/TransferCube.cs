@@ -41,8 +41,8 @@ public partial class TransferCube : BaseCube
     public override void InitCubeData(BaseCubeInfo info,LevelState ls)
     {
         base.InitCubeData(info,ls);
-        this.TransferID = ((TransferCubeInfo) info).TransferID;
-        this.GetComponentInChildren<SpriteRenderer>().sprite =
+        TransferID = ((TransferCubeInfo) info).TransferID;
+        GetComponentInChildren<SpriteRenderer>().sprite =
             Resources.Load<Sprite>("NumIcon/num" + TransferID);
     }
 
